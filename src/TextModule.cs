@@ -345,6 +345,7 @@ namespace Tekla.Structures.Drawing
             DrawingObjectSelector drawingSelector = _DrawHandler.GetDrawingObjectSelector();
 			// Get visible sheet of the picked drawing
 			_DrawingSheet = _ActiveDrawing.GetSheet();
+			_DrawingSheetViewBase = _DrawingSheet; // No pick view in this overload: the sheet is its place
 
 			//Alignment View is based on the center point of the Original View
 			Views.Select();
@@ -806,9 +807,7 @@ namespace Tekla.Structures.Drawing
 							}
 							else if (drawsymbol != null)
 							{
-								// For symbols the next reference is the upper-left corner, not the
-								// upper-right one used for text and marks.
-								_AlignPointRef = drawsymbol.GetAxisAlignedBoundingBox().UpperLeft;
+								_AlignPointRef = drawsymbol.GetAxisAlignedBoundingBox().UpperRight;
 							}
 							break;
 
@@ -827,7 +826,7 @@ namespace Tekla.Structures.Drawing
 							}
 							else if (drawsymbol != null)
 							{
-								_AlignPointRef = drawsymbol.GetAxisAlignedBoundingBox().UpperLeft;
+								_AlignPointRef = drawsymbol.GetAxisAlignedBoundingBox().LowerLeft;
 							}
 							break;
 					}
@@ -1381,9 +1380,9 @@ namespace Tekla.Structures.Drawing
 			}
 			else
 			{
-				// Reached only for an empty list, since every element sets View or Texts.
+				// Views alone are aligned as views; an empty list aligns nothing.
 				SelectedTexts = false;
-				RetValue = false;
+				RetValue = View;
 			}
 
 			SelectionType = SelectedTexts;
@@ -1450,6 +1449,12 @@ namespace Tekla.Structures.Drawing
 				MarkBase drawMark = DrawingObj as MarkBase;
 				drawingAABB = drawMark.GetAxisAlignedBoundingBox();
 				drawInsPoint = drawMark.InsertionPoint;
+			}
+			else if (DrawingObj is Symbol)
+			{
+				Symbol drawSymbol = DrawingObj as Symbol;
+				drawingAABB = drawSymbol.GetAxisAlignedBoundingBox();
+				drawInsPoint = drawSymbol.InsertionPoint;
 			}
 
 			switch ( AlignMethod )
@@ -1591,6 +1596,7 @@ namespace Tekla.Structures.Drawing
 			returnData = true;
 			Text drawText				= null;	// text object
 			MarkBase  drawMark			= null;	// mark object
+			Symbol drawSymbol			= null;	// symbol object
 			
 			// returnData starts true and the body ends with break, so it runs exactly once and
 			// always returns true.
@@ -1614,7 +1620,7 @@ namespace Tekla.Structures.Drawing
 				}
 				else if (DrawingObj is Symbol)
 				{
-					Symbol drawSymbol = DrawingObj as Symbol;
+					drawSymbol = DrawingObj as Symbol;
 					drawingAABB = drawSymbol.GetAxisAlignedBoundingBox();
 					drawInspoint = drawSymbol.InsertionPoint;
 				}
@@ -1661,6 +1667,10 @@ namespace Tekla.Structures.Drawing
 						{
 							_AlignPointRef = drawMark.GetAxisAlignedBoundingBox().LowerLeft;
 						}
+						else if ( drawSymbol != null )
+						{
+							_AlignPointRef = drawSymbol.GetAxisAlignedBoundingBox().LowerLeft;
+						}
 						break;
 
 					case Alignment.Horizontal:
@@ -1673,6 +1683,10 @@ namespace Tekla.Structures.Drawing
 						else if ( drawMark != null )
 						{
 							_AlignPointRef = drawMark.GetAxisAlignedBoundingBox().UpperRight;
+						}
+						else if ( drawSymbol != null )
+						{
+							_AlignPointRef = drawSymbol.GetAxisAlignedBoundingBox().UpperRight;
 						}
 						break;
 				}
