@@ -113,8 +113,8 @@ namespace Tekla.Structures.Drawing
 						{
 							Points.Add(new Point(Numbers[i], Numbers[i + 1], 0.0));
 						}
-						NewObject = new StraightDimensionSet(Points, new Vector(Numbers[0], Numbers[1], 0.0), Numbers[2]);
-						break;
+						NewDrawing.Add(new StraightDimensionSet(Points, new Vector(Numbers[0], Numbers[1], 0.0), Numbers[2]), Views[Fields[1]], Selected);
+						continue;
 					case "text":
 						NewObject = new Text();
 						break;
@@ -130,10 +130,7 @@ namespace Tekla.Structures.Drawing
 					default:
 						throw new FormatException(FileName + ": unknown drawing object: " + Line);
 				}
-				if (!(NewObject is StraightDimensionSet))
-				{
-					NewObject.Place(new Point(Numbers[0], Numbers[1], 0.0), new Point(-Numbers[2] / 2.0, -Numbers[3] / 2.0, 0.0), Numbers[2], Numbers[3]);
-				}
+				NewObject.Place(new Point(Numbers[0], Numbers[1], 0.0), new Point(-Numbers[2] / 2.0, -Numbers[3] / 2.0, 0.0), Numbers[2], Numbers[3]);
 				NewDrawing.Add(NewObject, Views[Fields[1]], Selected);
 			}
 			return NewDrawing;
