@@ -371,16 +371,15 @@ namespace Tekla.Structures.Drawing
 					// No pick point is used in this overload, so the origin is passed as the
 					// reference and _PickerSheetPoint keeps whatever value it had before.
 					AlignSortedDrawingID = StoreObjectsInArrayList(AlignArrayList, Selection, AlignMethod, Space, new Tekla.Structures.Geometry3d.Point(0.0, 0.0, 0.0));
-					AlignmentStart(AlignSortedDrawingID, AlignArrayList, Selection, Space, AlignMethod);
                     if (AlignMethod == Alignment.Horizontal || AlignMethod == Alignment.Vertical)
                     {
-                        // The space is divided by the view scale only after AlignmentStart has
-                        // already run, so the scaled value is never used in this overload.
+                        // The space is divided by the view scale before AlignmentStart uses it.
                         if (!_DrawingSheetViewBase.IsSameDatabaseObject(_DrawingSheet) && Views.Attributes.Scale > 0.0)
 			            {
 				            Space = Space / Views.Attributes.Scale;
 			            }
                     }
+					AlignmentStart(AlignSortedDrawingID, AlignArrayList, Selection, Space, AlignMethod);
 					_ActiveDrawing.CommitChanges();
 				}
 			}
