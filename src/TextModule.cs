@@ -538,8 +538,6 @@ namespace Tekla.Structures.Drawing
 			DrawingObject Drawobj;
 			double Space;
 			double Width;
-			double Height;
-			double NewScale = 0.0;
 			DatabaseObject index;
 
 			Drawobj = AlignedID as DrawingObject;
@@ -640,9 +638,9 @@ namespace Tekla.Structures.Drawing
 
 						case Alignment.Horizontal:
 							// Horizontal Alignment	
-							NewScale = CurrentView.Origin.Y;
+							Space = CurrentView.Origin.Y;
 							Width = CurrentView.Origin.X - CurrentView.GetAxisAlignedBoundingBox().LowerRight.X;
-							CurrentView.Origin.Y = NewScale;
+							CurrentView.Origin.Y = Space;
 							CurrentView.Origin.X = _AlignPointRef.X + Spacings + CurrentView.Width + Width;
 							_AlignPointRef.X = CurrentView.GetAxisAlignedBoundingBox().LowerRight.X;
 							break;
@@ -1496,7 +1494,7 @@ namespace Tekla.Structures.Drawing
 
 		protected bool InitPickerPoint(Alignment AlignMethod, View CurrentView)
 		{
-			double scale;
+			double space;
 			double width;
 			bool RetValue = true;
 			bool returnData;
@@ -1512,66 +1510,66 @@ namespace Tekla.Structures.Drawing
 				{
 					case Alignment.Left:
 						// Alignment to left		
-						scale = CurrentView.Origin.Y;
+						space = CurrentView.Origin.Y;
 						width = CurrentView.Origin.X - CurrentView.GetAxisAlignedBoundingBox().UpperLeft.X;
-						CurrentView.Origin.Y = scale;
+						CurrentView.Origin.Y = space;
 						CurrentView.Origin.X = _AlignPointRef.X + width;
 						break;
 		
 					case Alignment.Center:
 						// Alignment to center	
-						scale = CurrentView.Origin.Y;
+						space = CurrentView.Origin.Y;
 						width = CurrentView.Origin.X - CurrentView.GetAxisAlignedBoundingBox().UpperLeft.X;
-						CurrentView.Origin.Y = scale;
+						CurrentView.Origin.Y = space;
 						CurrentView.Origin.X = _AlignPointRef.X + (_Width -CurrentView.Width)/2.0 + width;
 						break;
 
 					case Alignment.Right: 
 						// Alignment to right
-						scale = CurrentView.Origin.Y;
+						space = CurrentView.Origin.Y;
 						width = CurrentView.Origin.X - CurrentView.GetAxisAlignedBoundingBox().UpperLeft.X;
-						CurrentView.Origin.Y = scale;
+						CurrentView.Origin.Y = space;
 						CurrentView.Origin.X = _AlignPointRef.X - CurrentView.Width + _Width + width;
 						break;
 
 					case Alignment.Top:
 						// Alignment to top	
 						width = CurrentView.Origin.X;
-						scale = CurrentView.Origin.Y - CurrentView.GetAxisAlignedBoundingBox().UpperLeft.Y;
+						space = CurrentView.Origin.Y - CurrentView.GetAxisAlignedBoundingBox().UpperLeft.Y;
 						CurrentView.Origin.X = width;
-						CurrentView.Origin.Y = _AlignPointRef.Y + scale;
+						CurrentView.Origin.Y = _AlignPointRef.Y + space;
 						break;
 
 					case Alignment.Middle:
 						// Alignment to middle
 						width = CurrentView.Origin.X;
-						scale = CurrentView.Origin.Y - CurrentView.GetAxisAlignedBoundingBox().LowerLeft.Y;
+						space = CurrentView.Origin.Y - CurrentView.GetAxisAlignedBoundingBox().LowerLeft.Y;
 						CurrentView.Origin.X = width;
-						CurrentView.Origin.Y = _AlignPointRef.Y + (_Height - CurrentView.Height)/2.0 + scale;
+						CurrentView.Origin.Y = _AlignPointRef.Y + (_Height - CurrentView.Height)/2.0 + space;
 						break;
 
 					case Alignment.Bottom:
 						// Alignment to bottom	
 						width = CurrentView.Origin.X;
-						scale = CurrentView.Origin.Y - CurrentView.GetAxisAlignedBoundingBox().LowerLeft.Y;
+						space = CurrentView.Origin.Y - CurrentView.GetAxisAlignedBoundingBox().LowerLeft.Y;
 						CurrentView.Origin.X = width;
-						CurrentView.Origin.Y = _AlignPointRef.Y + scale;
+						CurrentView.Origin.Y = _AlignPointRef.Y + space;
 						break;
 		
 					case Alignment.Vertical:
 						// Vertical Alignment
 						width = CurrentView.Origin.X;
-						scale = CurrentView.Origin.Y - CurrentView.GetAxisAlignedBoundingBox().LowerLeft.Y;
+						space = CurrentView.Origin.Y - CurrentView.GetAxisAlignedBoundingBox().LowerLeft.Y;
 						CurrentView.Origin.X = width;
-						CurrentView.Origin.Y = _AlignPointRef.Y - CurrentView.Height + scale;
+						CurrentView.Origin.Y = _AlignPointRef.Y - CurrentView.Height + space;
 						_AlignPointRef.Y = CurrentView.GetAxisAlignedBoundingBox().LowerLeft.Y;
 						break;
 
 					case Alignment.Horizontal:
 						// Horizontal Alignment	
-						scale = CurrentView.Origin.Y;
+						space = CurrentView.Origin.Y;
 						width = CurrentView.Origin.X - CurrentView.GetAxisAlignedBoundingBox().LowerRight.X;
-						CurrentView.Origin.Y = scale;
+						CurrentView.Origin.Y = space;
 						CurrentView.Origin.X = _AlignPointRef.X + CurrentView.Width + width;
 						_AlignPointRef.X = CurrentView.GetAxisAlignedBoundingBox().LowerRight.X;
 						break;
