@@ -221,7 +221,6 @@ namespace Tekla.Structures.Drawing
 			}
 			catch( System.Exception Ex )
 			{
-				string Err = Ex.Message;
 				MessageBox.Show(Ex.ToString());
 			}
 		}//End of Run Method,. to run this AlignmentNodeObject
@@ -257,8 +256,7 @@ namespace Tekla.Structures.Drawing
 		
 			// This list filters both the selection and the all-objects query. Adding a type here
 			// also needs handling in StoreObjectsInArrayList and AlignmentStart.
-			Type[] AlignTypes = new Type[8] {typeof(Text), typeof(MarkBase), typeof(Mark), typeof(MarkSet), typeof(View), typeof(GridLine),typeof(Symbol), typeof(StraightDimensionSet)};
-			_ObjectsTypeList = AlignTypes;
+			_ObjectsTypeList = new Type[8] {typeof(Text), typeof(MarkBase), typeof(Mark), typeof(MarkSet), typeof(View), typeof(GridLine),typeof(Symbol), typeof(StraightDimensionSet)};
 
 			GetTeklaConnection();
 		}
@@ -315,7 +313,7 @@ namespace Tekla.Structures.Drawing
 
 				if (TSDrawHndlConn == false)
 				{
-					DialogResult TSDlgBox = MessageBox.Show(StringResources.GetStringResource(39233),ServiceApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Hand);
+					MessageBox.Show(StringResources.GetStringResource(39233),ServiceApplicationName,MessageBoxButtons.OK,MessageBoxIcon.Hand);
 					_DrawingConnection = false;
 					return;
 				}
@@ -538,15 +536,11 @@ namespace Tekla.Structures.Drawing
 			DrawingObject Drawobj;
 			double Space;
 			double Width;
-			DatabaseObject index;
 
 			Drawobj = AlignedID as DrawingObject;
 
-			// Get the object ID
-			index = Drawobj as DatabaseObject;
-
 			// Compare the ID
-			if ( CurrentView.IsSameDatabaseObject( index ) )
+			if ( CurrentView.IsSameDatabaseObject( Drawobj ) )
 			{
 				// Flag is passed by value, so setting it has no effect for the caller.
 				Flag = true;
@@ -656,7 +650,6 @@ namespace Tekla.Structures.Drawing
 		protected int AlignMarkGridText( DrawingObject DrawingObj, object AlignedID, Alignment AlignMethod, double Spacings, bool Flag )
 		{
 			DrawingObject drawobj;	    // the object to be aligned
-			DatabaseObject index;		// object indexes
 			View			cdview			= null;
 			ViewBase		drawviewbase	= null;
 			double			CViewScale		= 0.0;	// scale of the view
@@ -667,9 +660,6 @@ namespace Tekla.Structures.Drawing
 			Tekla.Structures.Geometry3d.Point	Drawinspoint	= null;	// Objects InsertionPoint
 	
 			drawobj = AlignedID as DrawingObject;
-
-			// Get the object ID
-			index = drawobj as DatabaseObject;
 
 			// Convert to text object to get extended properties
 			if ( DrawingObj is Text )
@@ -710,7 +700,7 @@ namespace Tekla.Structures.Drawing
 			}
 
 			// Compare the ID and treat the first drawing object as the reference!
-			if ( DrawingObj.IsSameDatabaseObject( index ) )
+			if ( DrawingObj.IsSameDatabaseObject( drawobj ) )
 			{
 				// Flag is passed by value, so setting it has no effect for the caller.
 				Flag = true;
@@ -841,9 +831,6 @@ namespace Tekla.Structures.Drawing
 
 		protected int AlignmentStart(ArrayList IDList, ArrayList AlignObjects, bool Selection, double Space, Alignment AlignMethod)
 		{		
-			Tekla.Structures.Geometry3d.Point	drawPoint	= new Tekla.Structures.Geometry3d.Point();
-			Tekla.Structures.Geometry3d.Point	boundPoint	= new Tekla.Structures.Geometry3d.Point();
-			
 			bool Flag = false;
 
 			// The outer loop fixes the order. Each object is matched to its sorted ID by
@@ -974,7 +961,7 @@ namespace Tekla.Structures.Drawing
 					{
                         Text TextObjTwo = AlignObjects[i] as Text;
                         
-                        ActiveViewTargetBasedBase = (TextObjTwo as DrawingObject).GetView();
+                        ActiveViewTargetBasedBase = TextObjTwo.GetView();
 
                         View IsTargetView = ActiveViewTargetBasedBase as View; 
                         if (IsTargetView != null)
@@ -990,7 +977,7 @@ namespace Tekla.Structures.Drawing
 					{
                         MarkBase MarkObjTwo = AlignObjects[i] as MarkBase;
                         
-                        ActiveViewTargetBasedBase = (MarkObjTwo as DrawingObject).GetView();
+                        ActiveViewTargetBasedBase = MarkObjTwo.GetView();
 
                         View IsTargetView = ActiveViewTargetBasedBase as View;
                         if (IsTargetView != null)
@@ -1007,7 +994,7 @@ namespace Tekla.Structures.Drawing
                         GridLine GridObjTwo = AlignObjects[i] as GridLine;
                         GridObjTwo.Select();
 
-                        ActiveViewTargetBasedBase = (GridObjTwo as DrawingObject).GetView();
+                        ActiveViewTargetBasedBase = GridObjTwo.GetView();
 
                         View IsTargetView = ActiveViewTargetBasedBase as View;
                         if (IsTargetView != null)
@@ -1026,7 +1013,7 @@ namespace Tekla.Structures.Drawing
 						Symbol codeObjThree = AlignObjects[i] as Symbol;
                         codeObjThree.Select();
                         
-                        ActiveViewTargetBasedBase = (codeObjThree as DrawingObject).GetView();
+                        ActiveViewTargetBasedBase = codeObjThree.GetView();
                         
                         View IsTargetView = ActiveViewTargetBasedBase as View;
                         if (IsTargetView != null)
@@ -1041,7 +1028,7 @@ namespace Tekla.Structures.Drawing
                         StraightDimensionSet DimSetInsertion = AlignObjects[i] as StraightDimensionSet;
                         DimSetInsertion.Select();
 
-                        ActiveViewTargetBasedBase = (DimSetInsertion as DrawingObject).GetView();
+                        ActiveViewTargetBasedBase = DimSetInsertion.GetView();
 
                         View IsTargetView = ActiveViewTargetBasedBase as View;          // Store the dimensionsets in an ArrayList object
                         // Dimension sets are collected here and realigned separately. They get no
@@ -1156,7 +1143,7 @@ namespace Tekla.Structures.Drawing
                             // along the normalised up direction by the dimension distance. For
                             // example, start (100,50,0), up (0,1,0) and distance 20 give
                             // (100,70,0).
-                            Vector TargetDimensionSetUpVector = new Vector(CurrentDim.StartPoint + (Point)(CurrentDim.UpDirection.GetNormal() * CurrentDim.Distance));
+                            Vector TargetDimensionSetUpVector = new Vector(CurrentDim.StartPoint + CurrentDim.UpDirection.GetNormal() * CurrentDim.Distance);
 
                             double DotProduct = 0.0;
                             if (alignMethod == Alignment.Vertical)
