@@ -162,7 +162,7 @@ namespace Tekla.Structures.Drawing
             }
             
             bool AlignWithPickPoint = true;
-            double Space_Value = 0.0;
+            double Space_Value = CD_SPACING_DEF;
             CS_Node_Alignment_DR043.EqualSpacing EqualSpacing = new CS_Node_Alignment_DR043.EqualSpacing(localization);
             EqualSpacing.SetAlignment(AlignmentMethod);
             lastHorizontalAlignValue = Program.LastHorizontalAlignValue;
