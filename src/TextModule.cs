@@ -329,7 +329,7 @@ namespace Tekla.Structures.Drawing
 			}
 
 			_DrawingConnection = true;
-			TeklaMainWindowHandle();
+			CreateLocalization();
 		}
 		
 		#region Alignment section
@@ -525,7 +525,7 @@ namespace Tekla.Structures.Drawing
             }
         }
 
-        private bool TeklaMainWindowHandle()
+        private bool CreateLocalization()
         {
             localization = new CSLocalization(StringResources.GetStringResource(34340));
             return true;
@@ -963,10 +963,10 @@ namespace Tekla.Structures.Drawing
                         
                         ActiveViewTargetBasedBase = TextObjTwo.GetView();
 
-                        View IsTargetView = ActiveViewTargetBasedBase as View; 
-                        if (IsTargetView != null)
+                        View TargetView = ActiveViewTargetBasedBase as View; 
+                        if (TargetView != null)
                         {
-                            IsTargetView.Select();
+                            TargetView.Select();
                         }
 
 						TextObjTwo.Select();
@@ -979,10 +979,10 @@ namespace Tekla.Structures.Drawing
                         
                         ActiveViewTargetBasedBase = MarkObjTwo.GetView();
 
-                        View IsTargetView = ActiveViewTargetBasedBase as View;
-                        if (IsTargetView != null)
+                        View TargetView = ActiveViewTargetBasedBase as View;
+                        if (TargetView != null)
                         {
-                            IsTargetView.Select();
+                            TargetView.Select();
                         }
 
                         MarkObjTwo.Select();
@@ -996,10 +996,10 @@ namespace Tekla.Structures.Drawing
 
                         ActiveViewTargetBasedBase = GridObjTwo.GetView();
 
-                        View IsTargetView = ActiveViewTargetBasedBase as View;
-                        if (IsTargetView != null)
+                        View TargetView = ActiveViewTargetBasedBase as View;
+                        if (TargetView != null)
                         {
-                            IsTargetView.Select();
+                            TargetView.Select();
                         }
 
 						// A grid line is keyed on its start label's box. GridLine is not handled
@@ -1010,17 +1010,17 @@ namespace Tekla.Structures.Drawing
 					}
 					else if ( AlignObjects[i] is Symbol )
 					{
-						Symbol codeObjThree = AlignObjects[i] as Symbol;
-                        codeObjThree.Select();
+						Symbol SymbolObjTwo = AlignObjects[i] as Symbol;
+                        SymbolObjTwo.Select();
                         
-                        ActiveViewTargetBasedBase = codeObjThree.GetView();
+                        ActiveViewTargetBasedBase = SymbolObjTwo.GetView();
                         
-                        View IsTargetView = ActiveViewTargetBasedBase as View;
-                        if (IsTargetView != null)
+                        View TargetView = ActiveViewTargetBasedBase as View;
+                        if (TargetView != null)
                         {
-                            IsTargetView.Select();
+                            TargetView.Select();
                         }
-                        drawPoint = codeObjThree.GetAxisAlignedBoundingBox().UpperLeft;
+                        drawPoint = SymbolObjTwo.GetAxisAlignedBoundingBox().UpperLeft;
 						IsTextMarkType=true;
 					}
                     else if (AlignObjects[i] is StraightDimensionSet)
@@ -1030,13 +1030,13 @@ namespace Tekla.Structures.Drawing
 
                         ActiveViewTargetBasedBase = DimSetInsertion.GetView();
 
-                        View IsTargetView = ActiveViewTargetBasedBase as View;          // Store the dimensionsets in an ArrayList object
+                        View TargetView = ActiveViewTargetBasedBase as View;          // Store the dimensionsets in an ArrayList object
                         // Dimension sets are collected here and realigned separately. They get no
                         // ClassId, so the positioning loop never sees them.
                         DimensionSetSelected.Add(DimSetInsertion);
-                        if (IsTargetView != null)
+                        if (TargetView != null)
                         {
-                            IsTargetView.Select();
+                            TargetView.Select();
                         }
                     }
 
